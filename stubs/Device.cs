@@ -82,9 +82,12 @@ namespace WindowsPhone
         public string Screen()
         {
             var screen = new StringBuilder();
-            ui.Invoke(() => Render(app.RootVisual, screen));
-            if (InputPrompt.Open != null)
-                screen.AppendLine("input prompt open: type its text");
+            ui.Invoke(() =>
+            {
+                Render(app.RootVisual, screen);
+                if (InputPrompt.Open != null)
+                    screen.AppendLine("input prompt open: type its text");
+            });
             return screen.ToString();
         }
 
