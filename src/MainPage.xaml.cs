@@ -291,6 +291,7 @@ namespace Randum
         }
         private void iPrompt_Completed(object sender, PopUpEventArgs<string, PopUpResult> e)
         {
+            if (e.PopUpResult != PopUpResult.Ok) return;
                  listaCustom.Add(e.Result);
                 AddItem2(e.Result);
         }

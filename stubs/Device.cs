@@ -1,6 +1,7 @@
 // Stand-in for the phone itself: a plain console device. It launches the app as Windows Phone does, runs its UI
 // thread's Dispatcher and prints the screen as text. Typed lines: "tap NAME" taps that control (a disabled one ignores
-// it), "reactivate" leaves the app and comes back to it, and while an InputPrompt is open a line is its text, confirmed.
+// it), "reactivate" leaves the app and comes back to it, and while an InputPrompt is open "back" cancels it with the
+// Back key and any other line is its text, confirmed.
 using System;
 using System.Diagnostics;
 using System.Text;
@@ -57,7 +58,7 @@ namespace WindowsPhone
             ui.Invoke(() =>
             {
                 if (InputPrompt.Open != null)
-                    InputPrompt.Open.Confirm(line);
+                    InputPrompt.Open.Close(line == "back" ? null : line, line == "back" ? PopUpResult.Cancelled : PopUpResult.Ok);
                 else if (line == "reactivate")
                     service.Reactivate();
                 else if (line.StartsWith("tap ") && ((FrameworkElement)frame.Content).FindName(line.Substring(4)) is Button { IsEnabled: true } button)
@@ -86,7 +87,7 @@ namespace WindowsPhone
             {
                 Render(app.RootVisual, screen);
                 if (InputPrompt.Open != null)
-                    screen.AppendLine("input prompt open: type its text");
+                    screen.AppendLine("input prompt open: type its text, or back");
             });
             return screen.ToString();
         }

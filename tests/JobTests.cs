@@ -58,6 +58,10 @@ namespace Randum.Tests
         [Fact]
         public void AddOption_EnablesClearThenRandomizeFromTwoOptions()
         {
+            phone.Type("tap addItem");
+            phone.Type("back");
+            Assert.Empty(Items(phone.Screen(), "cBox"));
+
             AddOptions("pizza");
             var screen = phone.Screen();
             Assert.Equal(new[] { "pizza" }, Items(screen, "cBox"));
