@@ -263,7 +263,7 @@ namespace Randum
             };
             lb.Items.Add(i);
            lb.UpdateLayout();
-            ArtefactAnimator.AddEase(i.RenderTransform, CompositeTransform.TranslateXProperty, (int)0, 1, AnimationTransitions.CubicEaseOut);// O 1 significa a duração da animação em Segundos.       
+            ArtefactAnimator.AddEase(i.RenderTransform, CompositeTransform.TranslateXProperty, 0, 1, AnimationTransitions.CubicEaseOut);// O 1 significa a duração da animação em Segundos.       
             ArtefactAnimator.AddEase(this, ListBoxScrollOffsetProperty, _scrollViewer.ScrollableHeight, 0.8, AnimationTransitions.CubicEaseOut);
             item = i;
         }
@@ -310,7 +310,7 @@ namespace Randum
             cBox.Items.Add(i);
             cBox.UpdateLayout();
 
-            ArtefactAnimator.AddEase(i.RenderTransform, CompositeTransform.TranslateXProperty, (int)0, 1, AnimationTransitions.CubicEaseOut);       
+            ArtefactAnimator.AddEase(i.RenderTransform, CompositeTransform.TranslateXProperty, 0, 1, AnimationTransitions.CubicEaseOut);       
             ArtefactAnimator.AddEase(this, ListBoxScrollOffsetProperty2, _scrolViewer2.ScrollableHeight, 0.8, AnimationTransitions.CubicEaseOut);
             item2 = i;
         }
@@ -330,7 +330,7 @@ namespace Randum
                 cBox.Items.Add(i);
                 cBox.UpdateLayout();
 
-                ArtefactAnimator.AddEase(i.RenderTransform, CompositeTransform.TranslateXProperty, (int)0, 1, AnimationTransitions.CubicEaseOut);
+                ArtefactAnimator.AddEase(i.RenderTransform, CompositeTransform.TranslateXProperty, 0, 1, AnimationTransitions.CubicEaseOut);
                 ArtefactAnimator.AddEase(this, ListBoxScrollOffsetProperty2, _scrolViewer2.ScrollableHeight, 0.8, AnimationTransitions.CubicEaseOut);
                 item2 = i;
         }
