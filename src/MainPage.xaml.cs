@@ -300,8 +300,7 @@ namespace Randum
         {
             randomizeCLicked = false;
             removeSingle.IsEnabled = true;
-            int x = listaCustom.Count;
-            if (x > 1) random.IsEnabled = true;
+            if (listaCustom.Count > 1) random.IsEnabled = true;
             ListBoxItem i = new ListBoxItem
             {
                 Content = item,
@@ -320,11 +319,9 @@ namespace Randum
         /// </summary>
         private void AddItem2()
         {
-                int x = listaCustom.Count;
-             
                 ListBoxItem i = new ListBoxItem
                 {
-                    Content = listaCustom[rand.Next(x)],
+                    Content = listaCustom[rand.Next(listaCustom.Count)],
                     RenderTransform = new CompositeTransform { TranslateX = -cBox.Width }
                 };
                 cBox.Items.Add(i);
