@@ -101,8 +101,8 @@ namespace Randum
                 removeSingle.IsEnabled = false;
                 cBox.Items.Clear();
             });
-            double z = rand.Next(10) + 10;
-            for (int i = 0; i < z; i++)
+            int count = rand.Next(10) + 10;
+            for (int i = 0; i < count; i++)
             {
                 Dispatcher.BeginInvoke(() => AddItem2());
                 Thread.Sleep(200);
@@ -129,8 +129,8 @@ namespace Randum
                 randomizer.IsEnabled = false;
                 lb.Items.Clear();
             });
-            double x = rand.Next(15) + 10;
-            for (int i = 0; i < x; i++)
+            int count = rand.Next(15) + 10;
+            for (int i = 0; i < count; i++)
             {
                 Dispatcher.BeginInvoke(() => AddItem());
                 Thread.Sleep(200);
