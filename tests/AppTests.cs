@@ -7,7 +7,7 @@ using Xunit;
 namespace Randum.Tests
 {
     // Each test launches the real App on the console device and types what a user would.
-    public class JobTests
+    public class AppTests
     {
         readonly Device phone = new Device(typeof(App));
 
